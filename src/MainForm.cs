@@ -147,6 +147,7 @@ namespace ProjectNameSpace
 		}
 		
 		bool showedMessage;
+		// Handles Resize: Mono raises no ClientSizeChanged when the window is minimised.
 		void MainForm_ClientSizeChanged(object sender, EventArgs e)
 		{
 			Form f =(Form)sender;
@@ -234,13 +235,15 @@ namespace ProjectNameSpace
 		void ShowSettingsForm(object sender, EventArgs e)
 		{
 			// A non-null field means the dialog is open, so a second request does nothing. It is
-			// cleared in FormClosed or if ShowDialog throws.
+			// cleared in FormClosed, if the password closed the form already or if ShowDialog throws.
 			if (settingsForm == null)
 			{
 				settingsForm = new SettingsForm(this);
 				settingsForm.FormClosed += settingsForm_FormClosed;
 				
-				try { settingsForm.ShowDialog(); }
+				// Under Mono ShowDialog of a closed form throws only after it has disabled this form.
+				if (settingsForm.IsDisposed) settingsForm = null;
+				else try { settingsForm.ShowDialog(); }
 				catch
 				{
 					settingsForm = null;
@@ -279,7 +282,9 @@ namespace ProjectNameSpace
 			// balloon clears it.
 			if (!showedMessage)
 			{
-				if (WindowState == FormWindowState.Minimized)
+				// Hidden in the tray, the window reads as Normal under Mono, which recreates it when
+				// ShowInTaskbar changes.
+				if (WindowState == FormWindowState.Minimized || !Visible)
 				{
 					notifyIcon_TrayIcon.BalloonTipText = message;
 					notifyIcon_TrayIcon.BalloonTipIcon = ToolTipIcon.Info;
@@ -549,7 +554,7 @@ namespace ProjectNameSpace
 		    this.Name = "MainForm";
 		    this.Text = "Synchronizer";
 		    this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
-		    this.ClientSizeChanged += new System.EventHandler(this.MainForm_ClientSizeChanged);
+		    this.Resize += new System.EventHandler(this.MainForm_ClientSizeChanged);
 		    this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
 		    this.Load += new System.EventHandler(this.MainForm_Load);
 		    this.group_ConnSettings.ResumeLayout(false);
