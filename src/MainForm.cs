@@ -92,6 +92,8 @@ namespace ProjectNameSpace
 			
 			// The tray shows the no-link icon until the first status update.
 			notifyIcon_TrayIcon.Icon = iconNoComm;
+			// Mono's NotifyIcon(IContainer) does not join the container, so Dispose would not remove it.
+			components.Add(notifyIcon_TrayIcon);
 			notifyIcon_TrayIcon.ContextMenuStrip = new ContextMenuStrip();
 			notifyIcon_TrayIcon.ContextMenuStrip
 				.Items.Add("Развернуть "+this.Text, null, notifyIcon_TrayIcon_DoubleClick);

@@ -5,10 +5,12 @@ Reads each "dd.MM.yyyy HH:mm:ss" line that Synchronizer sends, sets its own cloc
 offset kept here: this machine's clock is not touched), prints the time it set and answers with
 one line of its own clock in the same format. Stopping it is how the link is lost.
 """
+import signal
 import sys
 from datetime import datetime
 
 FORMAT = "%d.%m.%Y %H:%M:%S"
+signal.signal(signal.SIGINT, signal.SIG_DFL)  # Ctrl-C stops it without a traceback
 
 with open(sys.argv[1], "r+b", buffering=0) as line:
     for received in line:

@@ -5,6 +5,6 @@
 # stays, and running this again starts the far end anew.
 port=${1:-/dev/ttyS9}
 far=${2:-/tmp/synchronizer-far-end}
-[ -e "$far" ] || socat pty,raw,echo=0,link="$port" pty,raw,echo=0,link="$far" &
+[ -e "$far" ] || setsid socat pty,raw,echo=0,link="$port" pty,raw,echo=0,link="$far" &
 while [ ! -e "$far" ]; do sleep 0.1; done
 exec python3 "$(dirname "$0")/far_end.py" "$far"
