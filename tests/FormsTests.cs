@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -41,9 +42,9 @@ namespace ProjectNameSpace
 			Assert.Equal("Подключить", Ui.Find(main, "button_Connect").Text);
 			Assert.Equal(Color.FromArgb(255, 0, 0), Ui.Find(main, "connCondition").BackColor);
 			Assert.StartsWith("Нарушена или отсутствует связь", Ui.Find(main, "textBox_Comm_Status").Text);
-			var tray = (NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon");
+			var menu = ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).ContextMenuStrip;
 			Assert.Equal(new[] { "Развернуть Synchronizer", "Настройки Synchronizer", "Закрыть Synchronizer" },
-			             new[] { tray.ContextMenuStrip.Items[0].Text, tray.ContextMenuStrip.Items[1].Text, tray.ContextMenuStrip.Items[2].Text });
+			             menu.Items.Cast<ToolStripItem>().Select(item => item.Text));
 		}
 		
 		[Fact]

@@ -21,7 +21,7 @@ namespace ProjectNameSpace
 			readonly string far;
 			readonly Process socat;
 			readonly Process farEnd;
-				
+			
 			public SerialLine(string port)
 			{
 				Port = port;
@@ -31,25 +31,32 @@ namespace ProjectNameSpace
 				Ui.Until(() => File.Exists(far));
 				farEnd = Run("python3", Path.Combine(Application.StartupPath, "far_end.py") + " " + far);
 			}
-				
+			
 			static Process Run(string file, string arguments)
 			{
 				return Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
 			}
-				
+			
+			static void Stop(Process process)
+			{
+				if (process.HasExited) return;
+				process.Kill();
+				process.WaitForExit();
+			}
+			
 			/// <summary>
 			/// Stops the far end, which is how the link is lost, and returns what it printed.
 			/// </summary>
 			public string StopFarEnd()
 			{
-				if (!farEnd.HasExited) farEnd.Kill();
+				Stop(farEnd);
 				return farEnd.StandardOutput.ReadToEnd();
 			}
-				
+			
 			public void Dispose()
 			{
 				StopFarEnd();
-				if (!socat.HasExited) socat.Kill();
+				Stop(socat);
 				File.Delete(Port);
 				File.Delete(far);
 			}
@@ -124,9 +131,13 @@ namespace ProjectNameSpace
 				main.Close();
 				Assert.True(Ui.Until(() => !main.Visible));
 				
-				line.StopFarEnd();
-				Assert.True(Ui.Until(() => Lamp(main) == Color.FromArgb(255, 255, 0)));
-				Ui.Until(() => reports.Count > 1, 3);
+				var boxes = Ui.Answering(form => { }, () =>
+				{
+					line.StopFarEnd();
+					Ui.Until(() => reports.Count > 1, 4);
+				});
+				Assert.Empty(boxes);
+				Assert.Equal(Color.FromArgb(255, 255, 0), Lamp(main));
 				Assert.Equal(new[] { "Потеряна связь с ЭВМ на порту " + line.Port }, reports);
 				Assert.Equal(reports[0], ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).BalloonTipText);
 				

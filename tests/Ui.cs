@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -60,8 +61,8 @@ namespace ProjectNameSpace
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (s, e) =>
 			{
-				Form top = Application.OpenForms[Application.OpenForms.Count - 1];
-				if (top is MainForm || !seen.Add(top)) return;
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top == null || top is MainForm || !seen.Add(top)) return;
 				FieldInfo text = top.GetType().GetField("msgbox_text", Any);
 				if (text != null)
 				{
