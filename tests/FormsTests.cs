@@ -42,7 +42,7 @@ namespace ProjectNameSpace
 			Assert.Equal("Подключить", Ui.Find(main, "button_Connect").Text);
 			Assert.Equal(Color.FromArgb(255, 0, 0), Ui.Find(main, "connCondition").BackColor);
 			Assert.StartsWith("Нарушена или отсутствует связь", Ui.Find(main, "textBox_Comm_Status").Text);
-			var menu = ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).ContextMenuStrip;
+			var menu = Ui.Tray(main).ContextMenuStrip;
 			Assert.Equal(new[] { "Развернуть Synchronizer", "Настройки Synchronizer", "Закрыть Synchronizer" },
 			             menu.Items.Cast<ToolStripItem>().Select(item => item.Text));
 		}
@@ -51,7 +51,7 @@ namespace ProjectNameSpace
 		public void ClosingTheWindowHidesItInTheTrayAndCloseWritesThePort()
 		{
 			MainForm main = Ui.Start("/dev/ttyS7\n");
-			var menu = ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).ContextMenuStrip;
+			var menu = Ui.Tray(main).ContextMenuStrip;
 			
 			main.Close();
 			Assert.True(Ui.Until(() => !main.Visible));
@@ -146,7 +146,7 @@ namespace ProjectNameSpace
 					autostart.Checked = on;
 					Ui.Click(form, "button_ApplyAndSave");
 				}
-			}, () => ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).ContextMenuStrip.Items[1].PerformClick());
+			}, () => Ui.Tray(main).ContextMenuStrip.Items[1].PerformClick());
 			
 			setAutostart(true);
 			Assert.False(shownChecked);
@@ -156,7 +156,7 @@ namespace ProjectNameSpace
 			main = Ui.Start("/dev/no-such-port\n");
 			Assert.True(Ui.Until(() => !main.Visible));
 			Assert.StartsWith("Не удалось открыть порт /dev/no-such-port",
-			                  ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).BalloonTipText);
+			                  Ui.Tray(main).BalloonTipText);
 			
 			setAutostart(false);
 			Assert.True(shownChecked);

@@ -139,7 +139,7 @@ namespace ProjectNameSpace
 				Assert.Empty(boxes);
 				Assert.Equal(Color.FromArgb(255, 255, 0), Lamp(main));
 				Assert.Equal(new[] { "Потеряна связь с ЭВМ на порту " + line.Port }, reports);
-				Assert.Equal(reports[0], ((NotifyIcon)Ui.Get(main, "notifyIcon_TrayIcon")).BalloonTipText);
+				Assert.Equal(reports[0], Ui.Tray(main).BalloonTipText);
 				
 				line.Dispose();
 				Assert.True(Ui.Until(() => Lamp(main) == Color.FromArgb(255, 0, 0)));

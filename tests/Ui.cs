@@ -26,6 +26,8 @@ namespace ProjectNameSpace
 		
 		public static void Click(Form form, string button) { ((Button)Find(form, button)).PerformClick(); }
 		
+		public static NotifyIcon Tray(MainForm main) { return (NotifyIcon)Get(main, "notifyIcon_TrayIcon"); }
+		
 		static readonly List<MainForm> started = new List<MainForm>();
 		static readonly List<System.Windows.Forms.Timer> timers = new List<System.Windows.Forms.Timer>();
 		
