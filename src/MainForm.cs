@@ -132,9 +132,10 @@ namespace ProjectNameSpace
 		
 		void MainForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Closing a visible window only minimises it to the tray. The form really closes only
-			// when closeMainForm is true or the window is already minimised.
-			if (!closeMainForm && WindowState != FormWindowState.Minimized)
+			// Closing a visible window by the user only minimises it to the tray. The form really
+			// closes when closeMainForm is true, the window is already minimised or Windows ends the
+			// session.
+			if (!closeMainForm && e.CloseReason == CloseReason.UserClosing && WindowState != FormWindowState.Minimized)
 			{
 				e.Cancel = true;
 				

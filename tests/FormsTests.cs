@@ -59,6 +59,9 @@ namespace ProjectNameSpace
 			menu.Items[0].PerformClick();
 			Assert.True(main.Visible);
 			Assert.Equal(FormWindowState.Normal, main.WindowState);
+			var shutdown = new FormClosingEventArgs(CloseReason.WindowsShutDown, false);
+			Ui.Call(main, "OnFormClosing", shutdown);
+			Assert.False(shutdown.Cancel);
 			
 			File.WriteAllText(Ui.SettingsFile, "");
 			menu.Items[2].PerformClick();
