@@ -246,7 +246,7 @@ namespace ProjectNameSpace
 				
 				// Under Mono ShowDialog of a closed form throws only after it has disabled this form.
 				if (settingsForm.IsDisposed) settingsForm = null;
-				else try { settingsForm.ShowDialog(); }
+				else try { using (settingsForm) settingsForm.ShowDialog(); }
 				catch
 				{
 					settingsForm = null;
@@ -376,7 +376,7 @@ namespace ProjectNameSpace
 		{
 			// Сохранение стартовых настроек
 			using(FileStream fStream = new FileStream(Application.StartupPath+"\\"+setFile,
-			                                          FileMode.OpenOrCreate, FileAccess.Write))
+			                                          FileMode.Create, FileAccess.Write))
 			{
 				StreamWriter sWriter = new StreamWriter(fStream);
 				
@@ -412,7 +412,7 @@ namespace ProjectNameSpace
 			RegistryKey rkApp = Registry.CurrentUser.OpenSubKey(keyName, true);
 			if (rkApp == null)
 			{
-				Registry.CurrentUser.CreateSubKey(keyName);
+				Registry.CurrentUser.CreateSubKey(keyName).Close();
 				rkApp = Registry.CurrentUser.OpenSubKey(keyName, true);
 			}
 			
@@ -424,6 +424,7 @@ namespace ProjectNameSpace
 					comm.currCOM_Port = COM_Port;
 					comm.ReActivateConnection();
 				}
+				rkApp.Close();
 			}
 			catch {}
 		}

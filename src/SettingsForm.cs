@@ -21,7 +21,7 @@ namespace ProjectNameSpace
                 RegistryKey subKey = Registry.CurrentUser.OpenSubKey(key, true);
                 if (subKey == null)
                 {
-                    Registry.CurrentUser.CreateSubKey(key);
+                    Registry.CurrentUser.CreateSubKey(key).Close();
                     subKey = Registry.CurrentUser.OpenSubKey(key, true);
                 }
                 try
@@ -37,6 +37,7 @@ namespace ProjectNameSpace
                         subKey.SetValue("password", _password);
                     }
                 }
+                subKey.Close();
                 return _password;
             }
             set {
@@ -45,10 +46,11 @@ namespace ProjectNameSpace
                 RegistryKey subKey = Registry.CurrentUser.OpenSubKey(key, true);
                 if (subKey == null)
                 {
-                    Registry.CurrentUser.CreateSubKey(key);
+                    Registry.CurrentUser.CreateSubKey(key).Close();
                     subKey = Registry.CurrentUser.OpenSubKey(key, true);
                 }
                 subKey.SetValue("password", _password);
+                subKey.Close();
             }
         }
         public SettingsForm()
@@ -70,8 +72,8 @@ namespace ProjectNameSpace
             }
             string key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run\";
             RegistryKey subKey = Registry.CurrentUser.OpenSubKey(key, true);
-            if (subKey == null){Registry.CurrentUser.CreateSubKey(key);subKey = Registry.CurrentUser.OpenSubKey(key, true);}
-            try{if (subKey.GetValue(mainform.Text) != null){checkBox_AutoStart.Checked=true;}}
+            if (subKey == null){Registry.CurrentUser.CreateSubKey(key).Close();subKey = Registry.CurrentUser.OpenSubKey(key, true);}
+            try{if (subKey.GetValue(mainform.Text) != null){checkBox_AutoStart.Checked=true;}subKey.Close();}
             catch{}
         }
         void SettingsFormLoad(object sender, EventArgs e)
@@ -90,7 +92,7 @@ namespace ProjectNameSpace
             {
                 passwordForm = new PasswordForm(this);
                 passwordForm.FormClosed += passwordForm_FormClosed;
-                passwordForm.ShowDialog();
+                using (passwordForm) passwordForm.ShowDialog();
             }
         }
         void passwordForm_FormClosed(object sender, FormClosedEventArgs e)
@@ -111,7 +113,7 @@ namespace ProjectNameSpace
             {
                 changePasswordForm = new ChangePassword(this);
                 changePasswordForm.FormClosed += changePasswordForm_FormClosed;
-                changePasswordForm.ShowDialog();
+                using (changePasswordForm) changePasswordForm.ShowDialog();
             }
         }
         void changePasswordForm_FormClosed(object sender, FormClosedEventArgs e)
@@ -123,9 +125,9 @@ namespace ProjectNameSpace
             string key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run\";
             RegistryKey subKey = Registry.CurrentUser.OpenSubKey(key, true);
             
-            if (subKey == null){Registry.CurrentUser.CreateSubKey(key);subKey = Registry.CurrentUser.OpenSubKey(key, true); }
+            if (subKey == null){Registry.CurrentUser.CreateSubKey(key).Close();subKey = Registry.CurrentUser.OpenSubKey(key, true); }
             if (checkBox_AutoStart.Checked == true){subKey.SetValue(mainform.Text, Application.ExecutablePath);}
-            else{try{subKey.DeleteValue(mainform.Text); } catch { } } this.Close();
+            else{try{subKey.DeleteValue(mainform.Text); } catch { } } subKey.Close(); this.Close();
         }
         void Button_CanselClick(object sender, EventArgs e)
         {
