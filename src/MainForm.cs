@@ -121,8 +121,6 @@ namespace ProjectNameSpace
 		
 		void MainForm_Load(object sender, System.EventArgs e)
 		{
-			_ = (Form)sender;
-			
 			// Settings load before the first status display. LoadSettings may also minimise the
 			// form and connect.
 			LoadSettings();
