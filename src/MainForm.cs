@@ -295,11 +295,8 @@ namespace ProjectNameSpace
 				else
 				{
 					showedMessage = true;
-					DialogResult result =
-						MessageBox.Show(message, "Ошибка", MessageBoxButtons.OK,
-						                MessageBoxIcon.Hand);
-					if (result == DialogResult.Cancel)
-					{showedMessage = false;}
+					MessageBox.Show(message, "Ошибка", MessageBoxButtons.OK,
+					                MessageBoxIcon.Hand);
 					showedMessage = false;
 				}
 			}
