@@ -148,8 +148,8 @@ namespace ProjectNameSpace
 		}
 		
 		bool showedMessage;
-		// Handles Resize: Mono raises no ClientSizeChanged when the window is minimised.
-		void MainForm_ClientSizeChanged(object sender, EventArgs e)
+		// Resize, not ClientSizeChanged: Mono raises no ClientSizeChanged when the window is minimised.
+		void MainForm_Resize(object sender, EventArgs e)
 		{
 			Form f =(Form)sender;
 			if (f.WindowState == FormWindowState.Minimized)
@@ -553,7 +553,7 @@ namespace ProjectNameSpace
 		    this.Name = "MainForm";
 		    this.Text = "Synchronizer";
 		    this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
-		    this.Resize += new System.EventHandler(this.MainForm_ClientSizeChanged);
+		    this.Resize += new System.EventHandler(this.MainForm_Resize);
 		    this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
 		    this.Load += new System.EventHandler(this.MainForm_Load);
 		    this.group_ConnSettings.ResumeLayout(false);
