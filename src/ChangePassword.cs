@@ -10,7 +10,7 @@ namespace ProjectNameSpace
 	/// </summary>
 	public class ChangePassword : System.Windows.Forms.Form
 	{
-		SettingsForm mainform;
+		SettingsForm settingsForm;
 		
 		#region Designer code for Form controls
 		private System.Windows.Forms.Button button_Accept;
@@ -145,20 +145,20 @@ namespace ProjectNameSpace
 			InitializeComponent();
 		}
 		
-		public ChangePassword(SettingsForm mainform)
+		public ChangePassword(SettingsForm settingsForm)
 		{
-			this.mainform = mainform;
+			this.settingsForm = settingsForm;
 			InitializeComponent();
-			this.Icon = mainform.Icon;
+			this.Icon = settingsForm.Icon;
 		}
 
 		void ChangePassword_Load(object sender, System.EventArgs e)
 		{
 			// The dialog opens 30 px right of and below the owner. This is skipped while the owner
 			// is minimized, because its Location then is not where it was last shown.
-			if (mainform.WindowState != FormWindowState.Minimized)
+			if (settingsForm.WindowState != FormWindowState.Minimized)
 			{
-				Point p = mainform.Location;
+				Point p = settingsForm.Location;
 				p.X += 30;
 				p.Y += 30;
 				this.Location = p;
@@ -167,14 +167,14 @@ namespace ProjectNameSpace
 		
 		void button_Accept_Click(object sender, System.EventArgs e)
 		{
-			if (textBox_OldPassword.Text == mainform.password)
+			if (textBox_OldPassword.Text == settingsForm.password)
 			{
 				string np;
 				// np holds the confirmed text, so exactly that text is stored. An empty new
 				// password is accepted when the confirmation is also empty.
 				if (textBox_ControlPassword.Text == (np = textBox_NewPassword.Text))
 				{
-					mainform.password = np;
+					settingsForm.password = np;
 					MessageBox.Show("Пароль изменен успешно",
 					                "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					// The dialog closes only on success, so after an error the user can retry

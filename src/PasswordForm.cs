@@ -11,7 +11,7 @@ namespace ProjectNameSpace
     /// </summary>
     public partial class PasswordForm : Form
     {
-        private SettingsForm mainform;
+        private SettingsForm settingsForm;
         private string _password;
         public bool acceptedPassword = false;
         public string password {
@@ -29,11 +29,11 @@ namespace ProjectNameSpace
         {
             InitializeComponent();
         }
-        public PasswordForm(SettingsForm mainform)
+        public PasswordForm(SettingsForm settingsForm)
         {
-            this.mainform = mainform;
+            this.settingsForm = settingsForm;
             InitializeComponent();
-            this.Icon = mainform.Icon;
+            this.Icon = settingsForm.Icon;
         }
         void Button_AcceptClick(object sender, EventArgs e)
         {
@@ -42,9 +42,9 @@ namespace ProjectNameSpace
         }
         void PasswordFormLoad(object sender, EventArgs e)
         {
-            if (mainform.WindowState != FormWindowState.Minimized)
+            if (settingsForm.WindowState != FormWindowState.Minimized)
             {
-                Point newlocation = mainform.Location;
+                Point newlocation = settingsForm.Location;
                 newlocation.X += 30;
                 newlocation.Y += 30;
                 this.Location = newlocation;
