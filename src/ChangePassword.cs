@@ -169,12 +169,10 @@ namespace ProjectNameSpace
 		{
 			if (textBox_OldPassword.Text == settingsForm.password)
 			{
-				string np;
-				// np holds the confirmed text, so exactly that text is stored. An empty new
-				// password is accepted when the confirmation is also empty.
-				if (textBox_ControlPassword.Text == (np = textBox_NewPassword.Text))
+				// An empty new password is accepted when the confirmation is also empty.
+				if (textBox_ControlPassword.Text == textBox_NewPassword.Text)
 				{
-					settingsForm.password = np;
+					settingsForm.password = textBox_NewPassword.Text;
 					MessageBox.Show("Пароль изменен успешно",
 					                "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					// The dialog closes only on success, so after an error the user can retry
